@@ -22,10 +22,8 @@ public class Ad : ParseObject {
 
 	[ParseFieldName("event")]
 	public string eventName {
-	  // Reads and writes "eventName" though the attribute names "event"; the property uses the
-	  // string given here.
-	  get { return GetProperty<string>("eventName"); }
-	  set { SetProperty<string>(value, "eventName"); }
+	  get { return GetProperty<string>("event"); }
+	  set { SetProperty<string>(value, "event"); }
 	}
 
 	[ParseFieldName("adType")]

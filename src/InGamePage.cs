@@ -122,6 +122,7 @@ public class InGamePage : Page
         upButton.SetPosition(new Vector2(0, 318));
         downButton.SetPosition(new Vector2(0, -304));
 
+        AddChild(flashButton);
         flashButton.SetPosition(new Vector2(191, 352));
 
         leftButton.SignalPress += HandleLeftButtonPress;
