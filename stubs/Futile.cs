@@ -234,8 +234,8 @@ public class FutileParams {
 	}
 }
 
+// A 480 x 800 portrait phone.
 public class FScreen {
-	public float width = 480, height = 800;
 	public float halfWidth = 240, halfHeight = 400;
 }
 

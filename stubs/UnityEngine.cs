@@ -26,22 +26,18 @@ namespace UnityEngine {
 	}
 
 	public class MonoBehaviour : Object {
-		public GameObject gameObject;
 		internal bool started;
 	}
 
 	public class GameObject : Object {
-		public readonly string name;
 		internal readonly List<MonoBehaviour> components = new List<MonoBehaviour>();
 
 		public GameObject(string name) {
-			this.name = name;
 			scene.Add(this);
 		}
 
 		public T AddComponent<T>() where T : MonoBehaviour, new() {
 			T component = new T();
-			component.gameObject = this;
 			components.Add(component);
 			Engine.Send(component, "Awake");
 			return component;

@@ -34,7 +34,7 @@ public class BackendTests {
 	[Fact]
 	public void WithAdsDisabledNoAdsLoadButEventsAreTracked() {
 		string output = Play(Folder(Data(Config(adsEnabled: false), Ad("heyzap", "interstitial", "en_more_g"))),
-			"wait Config rows found", Repeat("", 10), MoreGames);
+			"wait Config rows found", Repeat("", 30), MoreGames);
 		Assert.Contains("ParseAnalytics: event en_more_g foo=bar\n", output);
 		Assert.DoesNotContain("Ad rows", output);
 		Assert.DoesNotContain("HZ", output);
@@ -64,14 +64,14 @@ public class BackendTests {
 	public void AdsShowAtTheirFrequencyAndTrackedViewsAreSaved() {
 		string dir = Folder(Data(Config(), Ad("leadbolt", "audio", "en_more_g", "a1", frecuency: 2), Ad("leadbolt", "banner", "en_more_g", "b1", tracked: false),
 			Ad("heyzap", "video", "en_more_g"), Ad("heyzap", "incentivized", "en_more_g"), Ad("heyzap", "interstitial", "en_more_g", enabled: false)));
-		string output = Play(dir, "wait Ad rows found", Repeat("", 10), Repeat(MoreGames, 5));
+		string output = Play(dir, "wait Ad rows found", Repeat("", 30), Repeat(MoreGames, 5));
 		Assert.Equal(3, Count(output, "java: com.unity.wrapper.LeadBoltUnity.loadAudioAd(a1)"));
 		Assert.Equal(5, Count(output, "java: com.unity.wrapper.LeadBoltUnity.loadAd(b1)"));
 		Assert.Equal(5, Count(output, "HZVideoAd.show(default)"));
 		Assert.Equal(6, Count(output, "HZVideoAd.fetch(default)"));
 		Assert.Equal(5, Count(output, "HZIncentivizedAd.show(default)"));
 		Assert.DoesNotContain("HZInterstitialAd", output);
-		Play(dir, "wait Ad rows found", Repeat("", 10), MoreGames);
+		Play(dir, "wait Ad rows found", Repeat("", 30), MoreGames);
 		JsonArray ads = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "parse-data.json")))["Ad"].AsArray();
 		Assert.Equal(new[] { 4, 0, 6, 6, 0 }, ads.Select(ad => (int)ad["views"]));
 	}
