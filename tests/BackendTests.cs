@@ -6,8 +6,6 @@ using static Start;
 
 // The backend load, events, analytics and ads, played through the start with rows written here.
 public class BackendTests {
-	const string PlayButton = "tap -105 -328", MoreGames = "tap 105 -328";
-
 	static string Data(string config, params string[] ads) {
 		return ("{'Config': [" + config + "], 'Ad': [" + string.Join(",", ads) + "]}").Replace('\'', '"');
 	}

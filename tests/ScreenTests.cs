@@ -5,7 +5,6 @@ using static Start;
 
 // The start screen and the dress-up screen, played through the start.
 public class ScreenTests {
-	const string PlayButton = "tap -105 -328";
 	const string Left = "tap -218 -330", Right = "tap 218 -330", Up = "tap -167 379", Down = "tap -167 -243";
 	const string Flash = "tap 191 352";
 

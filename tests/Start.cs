@@ -12,6 +12,8 @@ using System.Threading;
 /// Runs the start, example/, in a folder of its own as a player would, and reads what it prints.
 /// </summary>
 static class Start {
+	public const string PlayButton = "tap -105 -328", MoreGames = "tap 105 -328";
+
 	/// <summary>
 	/// A new working folder with the backend's rows: the given JSON, else the sample that ships.
 	/// </summary>
