@@ -64,9 +64,9 @@ public class Ad : ParseObject {
 		get {
 			Ad ad = this;
 
-			// frecuency of 0 throws DivideByZeroException. With frecuency 3 the ad shows on
+			// A frecuency of 0 (or none set) never shows. With frecuency 3 the ad shows on
 			// attempts 0, 3, 6, so the first matching event always shows it.
-			return ad.enabled && (attempts >= 0) && (attempts % ad.frecuency == 0);
+			return ad.enabled && ad.frecuency > 0 && (attempts >= 0) && (attempts % ad.frecuency == 0);
 		}
 	}
 

@@ -82,11 +82,14 @@ public class AdManager : MonoBehaviour, IEventHandler {
 	}
 
 	/// <summary>
-	/// Appends without clearing, so a second call would duplicate every ad.
+	/// Appends without clearing, so a second call would duplicate every ad. Runs off the main
+	/// thread, so it holds the list's lock while HandleEvent may be going over it.
 	/// </summary>
 	public void FetchAdsCallback(Task<IEnumerable<Ad>> z) {
-		foreach (Ad ad in z.Result) {
-			ads.Add (ad);
+		lock (ads) {
+			foreach (Ad ad in z.Result) {
+				ads.Add (ad);
+			}
 		}
 
 		AdManager.loaded = true;
@@ -113,23 +116,25 @@ public class AdManager : MonoBehaviour, IEventHandler {
 		if (!loaded)
 			return;
 
-		foreach (Ad ad in ads) {
-			if (ad.eventName == eventName) {
-				if (ad.shouldShow) {
-					if (ad.provider == "leadbolt") {
-						AdManager.LeadboltAd(ad);
+		lock (ads) {
+			foreach (Ad ad in ads) {
+				if (ad.eventName == eventName) {
+					if (ad.shouldShow) {
+						if (ad.provider == "leadbolt") {
+							AdManager.LeadboltAd(ad);
+						}
+						if (ad.provider == "heyzap") {
+							AdManager.HeyzapAd(ad);
+						}
+						// Tracking runs after the show call even when the network had no ad available.
+						if (Events.config.trackAds && ad.shouldBeTracked)
+							ad.trackView();
 					}
-					if (ad.provider == "heyzap") {
-						AdManager.HeyzapAd(ad);
-					}
-					// Tracking runs after the show call even when the network had no ad available.
-					if (Events.config.trackAds && ad.shouldBeTracked)
-						ad.trackView();
-				}
 
-				// Counted on every matching event whether shown or not, so frequency counts
-				// events, not views.
-				ad.attempts++;
+					// Counted on every matching event whether shown or not, so frequency counts
+					// events, not views.
+					ad.attempts++;
+				}
 			}
 		}
 	}

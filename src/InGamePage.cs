@@ -87,12 +87,11 @@ public class InGamePage : Page
             layers.AddChild(item.layer1);
             if(item.layer2!=null) layers.AddChild(item.layer2);
 
-            // The sender is cast back to Item, so this handler assumes only Item raises its own
-            // Pressed event.
-            item.Pressed +=  delegate(object sender, System.EventArgs  e ) {HandleItemPress(((Item)sender));};
+            // The items outlive this page, so HandleRemovedFromStage takes these handlers off again.
+            item.Pressed += HandleItemPress;
 
             foreach(ItemVariant v in item.variants)
-                v.Pressed += delegate(object sender, System.EventArgs  e ) {HandleVariantPress(((ItemVariant)sender));};
+                v.Pressed += HandleVariantPress;
 
             i++;
         }
@@ -270,6 +269,13 @@ public class InGamePage : Page
         this.moveItems(1);
     } 
 
+    // The sender is cast back to Item, so this handler assumes only Item raises its own
+    // Pressed event.
+    public void HandleItemPress(object sender, System.EventArgs e)
+    {
+        HandleItemPress((Item)sender);
+    }
+
     //нажали предмет 
     public void HandleItemPress(Item item)
     {
@@ -277,6 +283,11 @@ public class InGamePage : Page
         this.UpdateActiveItem();
         FSoundManager.PlaySound("select");
     } 
+
+    public void HandleVariantPress(object sender, System.EventArgs e)
+    {
+        HandleVariantPress((ItemVariant)sender);
+    }
 
     //выбрали вариант 
     public void HandleVariantPress(ItemVariant variant)
@@ -307,6 +318,12 @@ public class InGamePage : Page
     override public void HandleRemovedFromStage()
     {
         base.HandleRemovedFromStage();
+        foreach (Item item in Game.instance.items)
+        {
+            item.Pressed -= HandleItemPress;
+            foreach (ItemVariant v in item.variants)
+                v.Pressed -= HandleVariantPress;
+        }
         Events.Trigger(EvType.ExitInGamePage);
     }
 }

@@ -63,7 +63,9 @@ public class Item : FContainer, FSingleTouchableInterface {
 	}
 
 	public void SetVariant(int index) {
-		// Negative indices wrap from the end; -1 picks the last variant.
+		// Negative indices wrap from the end; -1 picks the last variant. It puts the variant on
+		// even when it is already on, as the item keeps it from an earlier page.
+		activeVariant = null;
 		SetVariant(variants[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(variants, index)]);
 	}
 

@@ -64,5 +64,6 @@ public static class Prefs {
 		}
 
 		_updated_keys.Clear();
+		PlayerPrefs.Save();
 	}
 }

@@ -184,7 +184,7 @@ namespace UnityEngine {
 			Save();
 		}
 
-		static void Save() {
+		public static void Save() {
 			File.WriteAllLines(file, Prefs.Select(kv => kv.Key + "=" + kv.Value));
 		}
 	}

@@ -60,7 +60,7 @@ public class BackendTests {
 
 	[Fact]
 	public void AdsShowAtTheirFrequencyAndTrackedViewsAreSaved() {
-		string dir = Folder(Data(Config(), Ad("leadbolt", "audio", "en_more_g", "a1", frecuency: 2), Ad("leadbolt", "banner", "en_more_g", "b1", tracked: false),
+		string dir = Folder(Data(Config(), Ad("leadbolt", "banner", "en_more_g", "z0", frecuency: 0), Ad("leadbolt", "audio", "en_more_g", "a1", frecuency: 2), Ad("leadbolt", "banner", "en_more_g", "b1", tracked: false),
 			Ad("heyzap", "video", "en_more_g"), Ad("heyzap", "incentivized", "en_more_g"), Ad("heyzap", "interstitial", "en_more_g", enabled: false)));
 		string output = Play(dir, "wait Ad rows found", Repeat("", 30), Repeat(MoreGames, 5));
 		Assert.Equal(3, Count(output, "java: com.unity.wrapper.LeadBoltUnity.loadAudioAd(a1)"));
@@ -69,8 +69,9 @@ public class BackendTests {
 		Assert.Equal(6, Count(output, "HZVideoAd.fetch(default)"));
 		Assert.Equal(5, Count(output, "HZIncentivizedAd.show(default)"));
 		Assert.DoesNotContain("HZInterstitialAd", output);
+		Assert.DoesNotContain("loadAd(z0)", output);
 		Play(dir, "wait Ad rows found", Repeat("", 30), MoreGames);
 		JsonArray ads = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "parse-data.json")))["Ad"].AsArray();
-		Assert.Equal(new[] { 4, 0, 6, 6, 0 }, ads.Select(ad => (int)ad["views"]));
+		Assert.Equal(new[] { 0, 4, 0, 6, 6, 0 }, ads.Select(ad => (int)ad["views"]));
 	}
 }

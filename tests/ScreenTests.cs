@@ -41,10 +41,12 @@ public class ScreenTests {
 
 	[Fact]
 	public void EscapeOnTheDressUpScreenGoesBackToTheStartScreen() {
-		string output = Play(Folder(), PlayButton, "escape", "show", PlayButton, "show");
-		Assert.Equal(StartScreen, Screens(output)[0]);
-		Assert.Equal("ingame/bg 0 0", Screens(output)[1][0]);
+		string output = Play(Folder(), PlayButton, "show", "escape", "show", PlayButton, "show", "tap -167 61", "show");
+		Assert.Equal(StartScreen, Screens(output)[1]);
+		Assert.Equal(Screens(output)[0], Screens(output)[2]);
+		Assert.Contains("ingame/items/1/2 94 276", Screens(output)[3]);
 		Assert.Equal(2, Count(output, "sound: start"));
+		Assert.Equal(3, Count(output, "sound: select"));
 	}
 
 	[Fact]
