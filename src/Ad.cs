@@ -62,11 +62,9 @@ public class Ad : ParseObject {
 
 	public bool shouldShow {
 		get {
-			Ad ad = this;
-
 			// A frecuency of 0 (or none set) never shows. With frecuency 3 the ad shows on
 			// attempts 0, 3, 6, so the first matching event always shows it.
-			return ad.enabled && ad.frecuency > 0 && (attempts >= 0) && (attempts % ad.frecuency == 0);
+			return enabled && frecuency > 0 && (attempts >= 0) && (attempts % frecuency == 0);
 		}
 	}
 
