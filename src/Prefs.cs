@@ -58,9 +58,9 @@ public static class Prefs {
 		foreach(string key in _updated_keys) {
 			// A key held in both maps gets the bool value, written last.
 			if (_ints.ContainsKey(key))
-				PlayerPrefs.SetInt (key, (int)_ints[key]);
+				PlayerPrefs.SetInt (key, _ints[key]);
 			if (_bools.ContainsKey(key))
-				PlayerPrefs.SetInt (key, ((bool)_bools[key]) ? 1 : 0);
+				PlayerPrefs.SetInt (key, _bools[key] ? 1 : 0);
 		}
 
 		_updated_keys.Clear();
