@@ -100,7 +100,7 @@ public class Events {
 		        // Fixed entry sent with every tracked event, so data is never empty.
 		        data["foo"] = "bar";
 
-		        if (!System.Object.ReferenceEquals(args, null)) {
+		        if (args != null) {
 			        foreach (System.Collections.DictionaryEntry entry in args) {
 			        	// Keys must be strings or the cast throws; a null value throws on
 			        	// ToString.
