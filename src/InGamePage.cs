@@ -110,7 +110,7 @@ public class InGamePage : Page
 
         // This shifts the strip left by one step so the first shown item sits at -130, giving
         // three items at -130, 0 and 130 around the screen centre.
-        itemsContainer.x = 0- h_step;
+        itemsContainer.x = -h_step;
         this.UpdateItemsVisibility();
         this.UpdateActiveItem();
         
@@ -192,7 +192,7 @@ public class InGamePage : Page
 
         foreach (ItemVariant v in active_item.variants)
         {
-            v.y = i * (0 - v_step);
+            v.y = i * -v_step;
             variantsContainer.AddChild(v);
             i++;
         }
